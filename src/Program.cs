@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+
+namespace _009
+{
+	static class Program
+	{
+		
+		/// <summary>
+		/// Windows Forms requires a single-threaded apartment on the UI thread.
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Application.Run(new Main());
+		}
+	}
+}
