@@ -451,7 +451,7 @@ namespace _009
 			// Dialbox
             this.Dialbox_OpenCDB.Title = Language.GetLabelFromkey("MenuBar_file_OpenCDB");
             this.Dialbox_OpenXML.Title = Language.GetLabelFromkey("MenuBar_file_OpenXML");
-            this.Dialbox_OpenCDB.Title = Language.GetLabelFromkey("MenuBar_file_SaveCDB");
+            this.DialBox_SaveCDB.Title = Language.GetLabelFromkey("MenuBar_file_SaveCDB");
 
             // Tab labels
             this.tabPage2.Text = Language.GetLabelFromkey("MainTab_Cyclists");

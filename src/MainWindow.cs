@@ -126,6 +126,212 @@ namespace _009
         }
 
         /// <summary>
+        /// Fill rider edition fields with <paramref name="IDcyclist"/>
+        /// <para>If <paramref name="IDcyclist"/> is 0, then filled with default value</para>
+        /// </summary>
+        /// <param name="IDcyclist">ID cyclist</param>
+        private void CallPopupCyclistEdition(int IDcyclist)
+        {
+            RiderEdit_Id.Text = IDcyclist.ToString();
+            // Each limit is read as a pair: the tick, then the limit (0 = no limit).
+            CheckBox[] limitTicks = { RiderEdit_LabelLimitPLA, RiderEdit_LabelLimitMON, RiderEdit_LabelLimitDES, RiderEdit_LabelLimitVAL, RiderEdit_LabelLimitCLM, RiderEdit_LabelLimitPAV, RiderEdit_LabelLimitRES, RiderEdit_LabelLimitREC, RiderEdit_LabelLimitEND, RiderEdit_LabelLimitSPR, RiderEdit_LabelLimitACC, RiderEdit_LabelLimitBAR };
+            NumericUpDown[] limits = { RiderEdit_LimitPLA, RiderEdit_LimitMON, RiderEdit_LimitDES, RiderEdit_LimitVAL, RiderEdit_LimitCLM, RiderEdit_LimitPAV, RiderEdit_LimitRES, RiderEdit_LimitREC, RiderEdit_LimitEND, RiderEdit_LimitSPR, RiderEdit_LimitACC, RiderEdit_LimitBAR };
+            NumericUpDown[] characs = { RiderEdit_PLA, RiderEdit_MON, RiderEdit_DES, RiderEdit_VAL, RiderEdit_CLM, RiderEdit_PAV, RiderEdit_RES, RiderEdit_REC, RiderEdit_END, RiderEdit_SPR, RiderEdit_ACC, RiderEdit_BAR };
+            string[] characColumns = { "plain", "mountain", "downhilling", "hill", "timetrial", "cobble", "resistance", "recuperation", "endurance", "sprint", "acceleration", "baroudeur" };
+            CheckBox[] champions = { RiderEdit_NatCh, RiderEdit_NatChTT, RiderEdit_NatChOld, RiderEdit_WorldCh, RiderEdit_WorldChTT, RiderEdit_WorldChOld };
+            string[] championColumns = { "gene_b_is_national_champion", "gene_b_is_national_itt_champion", "gene_b_was_national_champion", "gene_b_is_world_champion", "gene_b_is_world_itt_champion", "gene_b_was_world_champion" };
+
+            if (IDcyclist == 0)
+            {
+                /////
+                /// CREATE NEW RIDER
+                CreateRiderValidate.Text = Language.GetLabelFromkey("ValidateButton");
+                CreateRiderDelete.Enabled = false;
+
+                RiderEdit_Surname.Text = "";
+                RiderEdit_Name.Text = "";
+                RiderEdit_TeamId.Text = Const.LOOSER_TEAM.ToString();
+                RiderEdit_Team.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "gene_sz_name", Const.LOOSER_TEAM).ToString();
+                RiderEdit_CountryId.Text = Const.defaultRider_country.ToString();
+                RiderEdit_Country.Text = m_DatabaseClient.GetValueFromKey("STA_country", "gene_sz_abbreviation", Const.defaultRider_country).ToString();
+                RiderEdit_BirthDay.Value = RiderEdit_BirthDay.MaxDate;
+                RiderEdit_Potentiel.Value = RiderEdit_Potentiel.Minimum;
+                foreach (NumericUpDown charac in characs)
+                    charac.Value = charac.Minimum;
+                RiderEdit_taille.Value = RiderEdit_taille.Minimum;
+                RiderEdit_AgeDecline.Value = RiderEdit_AgeDecline.Minimum;
+                RiderEdit_WillRetire.Checked = false;
+                foreach (CheckBox champion in champions)
+                    champion.Checked = false;
+                foreach (CheckBox limitTick in limitTicks)
+                    limitTick.Checked = false;
+                RiderEdit_TGAphoto.Text = "";
+            }
+            else
+            {
+                /////
+                /// FILL WITH RIDER'S VALUE
+                CreateRiderValidate.Text = Language.GetLabelFromkey("EditButton");
+                CreateRiderDelete.Enabled = true;
+
+                RiderEdit_Surname.Text = m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_sz_lastname", IDcyclist).ToString();
+                RiderEdit_Name.Text = m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_sz_firstname", IDcyclist).ToString();
+                RiderEdit_TeamId.Text = m_DatabaseClient.GetValueFromKey("DYN_cyclist", "fkIDteam", IDcyclist).ToString();
+                RiderEdit_Team.Text = m_DatabaseClient.GetValueFromKeyWithJoin("DYN_team", "gene_sz_name", "DYN_cyclist", "fkIDteam", IDcyclist).ToString();
+                RiderEdit_CountryId.Text = m_DatabaseClient.GetValueFromKey("DYN_cyclist", "fkIDcountry", IDcyclist).ToString();
+                RiderEdit_Country.Text = m_DatabaseClient.GetValueFromKeyWithJoin("STA_country", "gene_sz_abbreviation", "DYN_cyclist", "fkIDcountry", IDcyclist).ToString();
+                RiderEdit_BirthDay.Value = new DateTime(Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_i_birth_year", IDcyclist)),
+                                                        Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_i_birth_month", IDcyclist)),
+                                                        Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_i_birth_day", IDcyclist)));
+                RiderEdit_Potentiel.Value = Convert.ToDecimal(m_DatabaseClient.GetValueFromKey("DYN_cyclist", "value_i_potentiel", IDcyclist));
+                for (int i = 0; i < characs.Length; i++)
+                    characs[i].Value = Convert.ToDecimal(m_DatabaseClient.GetValueFromKey("DYN_cyclist", "charac_f_" + characColumns[i], IDcyclist));
+                RiderEdit_taille.Value = Convert.ToDecimal(m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_f_size", IDcyclist));
+                RiderEdit_AgeDecline.Value = Convert.ToDecimal(m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_i_age_decline", IDcyclist));
+                RiderEdit_WillRetire.Checked = m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_b_will_retire", IDcyclist).ToString().Equals("1");
+                for (int i = 0; i < champions.Length; i++)
+                    champions[i].Checked = m_DatabaseClient.GetValueFromKey("DYN_cyclist", championColumns[i], IDcyclist).ToString().Equals("1");
+                for (int i = 0; i < limits.Length; i++)
+                {
+                    int limit = Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_cyclist", "limit_i_" + characColumns[i], IDcyclist));
+                    // Ticking seeds the limit from the characteristic, so the stored limit is set after it.
+                    limitTicks[i].Checked = limit > 0;
+                    if (limit > 0)
+                        limits[i].Value = limit;
+                }
+                RiderEdit_TGAphoto.Text = m_DatabaseClient.GetValueFromKey("DYN_cyclist", "gene_sz_tga_photo", IDcyclist).ToString();
+            }
+            RiderEdit_Photo.Image = TGAReader.Get_Bitmap_From_File(Path.str_PCM_TGA_cyclist_photo + RiderEdit_TGAphoto.Text + ".tga");
+        }
+
+        /// <summary>
+        /// Fill track rider edition fields with <paramref name="IDtrack_cyclist"/>
+        /// <para>If <paramref name="IDtrack_cyclist"/> is 0, then filled with default value</para>
+        /// </summary>
+        /// <param name="IDtrack_cyclist">ID track cyclist</param>
+        private void CallPopupTrackCyclistEdition(int IDtrack_cyclist)
+        {
+            TrackEdit_ID.Text = IDtrack_cyclist.ToString();
+            if (IDtrack_cyclist == 0)
+            {
+                CreateTrackRiderValidate.Text = Language.GetLabelFromkey("ValidateButton");
+                CreateTrackRiderDelete.Enabled = false;
+
+                TrackEdit_Surname.Text = "";
+                TrackEdit_Name.Text = "";
+                TrackEdit_CountryId.Text = Const.defaultRider_country.ToString();
+                TrackEdit_Age.Value = TrackEdit_Age.Minimum;
+                TrackEdit_Res.Value = TrackEdit_Res.Minimum;
+                TrackEdit_Sta.Value = TrackEdit_Sta.Minimum;
+                TrackEdit_Acc.Value = TrackEdit_Acc.Minimum;
+                TrackEdit_TGAphoto.Text = "";
+            }
+            else
+            {
+                CreateTrackRiderValidate.Text = Language.GetLabelFromkey("EditButton");
+                CreateTrackRiderDelete.Enabled = true;
+
+                TrackEdit_Surname.Text = m_DatabaseClient.GetValueFromKey("DYN_track_cyclist", "gene_sz_lastname", IDtrack_cyclist).ToString();
+                TrackEdit_Name.Text = m_DatabaseClient.GetValueFromKey("DYN_track_cyclist", "gene_sz_firstname", IDtrack_cyclist).ToString();
+                TrackEdit_CountryId.Text = m_DatabaseClient.GetValueFromKey("DYN_track_cyclist", "fkIDcountry", IDtrack_cyclist).ToString();
+                TrackEdit_Age.Value = Convert.ToDecimal(m_DatabaseClient.GetValueFromKey("DYN_track_cyclist", "gene_i_age", IDtrack_cyclist));
+                TrackEdit_Res.Value = Convert.ToDecimal(m_DatabaseClient.GetValueFromKey("DYN_track_cyclist", "charac_i_resistance", IDtrack_cyclist));
+                TrackEdit_Sta.Value = Convert.ToDecimal(m_DatabaseClient.GetValueFromKey("DYN_track_cyclist", "charac_i_endurance", IDtrack_cyclist));
+                TrackEdit_Acc.Value = Convert.ToDecimal(m_DatabaseClient.GetValueFromKey("DYN_track_cyclist", "charac_i_acceleration", IDtrack_cyclist));
+                TrackEdit_TGAphoto.Text = m_DatabaseClient.GetValueFromKey("DYN_track_cyclist", "gene_sz_TGA_photo", IDtrack_cyclist).ToString();
+            }
+            // The country is shown by its national team, as the ChooseNationalTeam picker writes it.
+            string[] nationalTeams = m_DatabaseClient.SelectTable("DYN_national_team").GetArray_FilterByColumn("fkIDcountry", int.Parse(TrackEdit_CountryId.Text), "gene_sz_name");
+            TrackEdit_Country.Text = nationalTeams.Length > 0 ? nationalTeams[0] : "";
+            TrackEdit_photo.Image = TGAReader.Get_Bitmap_From_File(Path.str_PCM_TGA_cyclist_photo + TrackEdit_TGAphoto.Text + ".tga");
+        }
+
+        /// <summary>
+        /// Fill team edition fields with <paramref name="IDteam"/>
+        /// <para>If <paramref name="IDteam"/> is 0, then filled with default value</para>
+        /// </summary>
+        /// <param name="IDteam">ID team</param>
+        private void CallPopupTeamEdition(int IDteam)
+        {
+            TeamEdit_ID.Text = IDteam.ToString();
+            if (IDteam == 0)
+            {
+                CreateTeamValidate.Text = Language.GetLabelFromkey("ValidateButton");
+                CreateTeamDelete.Enabled = false;
+
+                TeamEdit_name.Text = "";
+                TeamEdit_shortname.Text = "";
+                TeamEdit_abbr.Text = "";
+                TeamEdit_CountryId.Text = Const.defaultRider_country.ToString();
+                TeamEdit_Country.Text = m_DatabaseClient.GetValueFromKey("STA_country", "gene_sz_abbreviation", Const.defaultRider_country).ToString();
+                TeamEdit_OffCountryId.Text = TeamEdit_CountryId.Text;
+                TeamEdit_OffCountry.Text = TeamEdit_Country.Text;
+                TeamEdit_OtherCountryId.Text = TeamEdit_CountryId.Text;
+                TeamEdit_OtherCountry.Text = TeamEdit_Country.Text;
+                TeamEdit_manG.Text = "";
+                TeamEdit_mail.Text = "";
+                TeamEdit_jersey_abbreviation.Text = "";
+                TeamEdit_nationalism.Text = "0";
+                TeamEdit_ValueOtherCountry.Text = "0";
+                TeamEdit_ProTour.Checked = false;
+                foreach (ComboBox combo in new ComboBox[] { TeamEdit_ComboFrame, TeamEdit_ComboWheel, TeamEdit_ComboHelmet, TeamView_Orientation1, TeamView_Orientation2, TeamView_Orientation3, TeamView_Calendar1 })
+                    combo.SelectedIndex = combo.Items.Count > 0 ? 0 : -1;
+                TeamView_Calendar2.SelectedIndex = TeamView_Calendar2.Items.Count - 1;
+            }
+            else
+            {
+                CreateTeamValidate.Text = Language.GetLabelFromkey("EditButton");
+                CreateTeamDelete.Enabled = true;
+
+                TeamEdit_name.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "gene_sz_name", IDteam).ToString();
+                TeamEdit_shortname.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "gene_sz_shortname", IDteam).ToString();
+                TeamEdit_abbr.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "gene_sz_abbreviation", IDteam).ToString();
+                TeamEdit_CountryId.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDcountry", IDteam).ToString();
+                TeamEdit_Country.Text = m_DatabaseClient.GetValueFromKeyWithJoin("STA_country", "gene_sz_abbreviation", "DYN_team", "fkIDcountry", IDteam).ToString();
+                TeamEdit_OffCountryId.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDofficial_country", IDteam).ToString();
+                TeamEdit_OffCountry.Text = m_DatabaseClient.GetValueFromKeyWithJoin("STA_country", "gene_sz_abbreviation", "DYN_team", "fkIDofficial_country", IDteam).ToString();
+                TeamEdit_OtherCountryId.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDother_country_recruitment", IDteam).ToString();
+                TeamEdit_OtherCountry.Text = m_DatabaseClient.GetValueFromKeyWithJoin("STA_country", "gene_sz_abbreviation", "DYN_team", "fkIDother_country_recruitment", IDteam).ToString();
+                TeamEdit_manG.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "gene_sz_manager_general", IDteam).ToString();
+                TeamEdit_mail.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "gene_sz_suffixeMail", IDteam).ToString();
+                TeamEdit_jersey_abbreviation.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "jersey_sz_abbreviation", IDteam).ToString();
+                TeamEdit_nationalism.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "value_i_nationalism", IDteam).ToString();
+                TeamEdit_ValueOtherCountry.Text = m_DatabaseClient.GetValueFromKey("DYN_team", "value_i_other_country_recruitment", IDteam).ToString();
+                TeamEdit_ProTour.Checked = m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDdivision", IDteam).ToString().Equals(Const.STA_division_CyaToptour);
+
+                // Equipment: the combos show the brand names, which bring their pictures
+                TeamEdit_ComboFrame.Text = m_DatabaseClient.GetValueFromKeyWithJoin("STA_equipment_marques", "gene_sz_name", "DYN_team", "fkIDequipment_marques_cadre", IDteam).ToString();
+                TeamEdit_ComboWheel.Text = m_DatabaseClient.GetValueFromKeyWithJoin("STA_equipment_marques", "gene_sz_name", "DYN_team", "fkIDequipment_marques_roue", IDteam).ToString();
+                TeamEdit_ComboHelmet.Text = m_DatabaseClient.GetValueFromKeyWithJoin("STA_equipment_marques", "gene_sz_name", "DYN_team", "fkIDequipment_marques_helmet", IDteam).ToString();
+
+                // Orientations and calendars: key = position + 1, calendar 2's key 0 is its "-" item
+                TeamView_Orientation1.SelectedIndex = Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDtype_rider_orientation1", IDteam)) - 1;
+                TeamView_Orientation2.SelectedIndex = Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDtype_rider_orientation2", IDteam)) - 1;
+                TeamView_Orientation3.SelectedIndex = Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDtype_rider_orientation3", IDteam)) - 1;
+                TeamView_Calendar1.SelectedIndex = Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDcalendar1", IDteam)) - 1;
+                int calendar2 = Convert.ToInt32(m_DatabaseClient.GetValueFromKey("DYN_team", "fkIDcalendar2", IDteam));
+                TeamView_Calendar2.SelectedIndex = calendar2 == 0 ? Const.Calendars.Length : calendar2 - 1;
+            }
+            TeamEdit_PhotoMaillot.Image = TGAReader.Get_Bitmap_From_File(Path.str_PCM_MiniMaillot_photo + TeamEdit_jersey_abbreviation.Text + Const.JerseySuffix + ".dds");
+        }
+
+        /// <summary>
+        /// Rider type key of an orientation combo position (key = position + 1)
+        /// </summary>
+        private string ConvertIndexToTypeRiderKey(int index)
+        {
+            return (index + 1).ToString();
+        }
+
+        /// <summary>
+        /// Calendar key of a calendar combo position (key = position + 1; the "-" item after the calendars is 0)
+        /// </summary>
+        private string ConvertIndexToCalendarKey(int index)
+        {
+            return index == Const.Calendars.Length ? "0" : (index + 1).ToString();
+        }
+
+        /// <summary>
         /// Get Type Tour from selected index in contextuel menu
         /// </summary>
         /// <param name="numstages">nombre d'étapes du tour</param>
