@@ -1142,7 +1142,7 @@ namespace _009 {
             this.RaceEdit_StageList.Name = "RaceEdit_StageList";
             this.RaceEdit_StageList.ReadOnly = true;
             this.RaceEdit_StageList.RowHeadersVisible = false;
-            this.RaceEdit_StageList.RowTemplate.Height = 15;
+            this.RaceEdit_StageList.RowTemplate.Height = 19;
             this.RaceEdit_StageList.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.RaceEdit_StageList.Size = new System.Drawing.Size(284, 319);
             this.RaceEdit_StageList.TabIndex = 11;
@@ -1395,7 +1395,7 @@ namespace _009 {
             this.RaceViewFilter.Location = new System.Drawing.Point(8, 36);
             this.RaceViewFilter.Name = "RaceViewFilter";
             this.RaceViewFilter.RowHeadersVisible = false;
-            this.RaceViewFilter.RowTemplate.Height = 15;
+            this.RaceViewFilter.RowTemplate.Height = 19;
             this.RaceViewFilter.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.RaceViewFilter.Size = new System.Drawing.Size(232, 600);
             this.RaceViewFilter.TabIndex = 1;
@@ -1551,7 +1551,7 @@ namespace _009 {
             this.TeamViewFilter.Location = new System.Drawing.Point(8, 36);
             this.TeamViewFilter.Name = "TeamViewFilter";
             this.TeamViewFilter.RowHeadersVisible = false;
-            this.TeamViewFilter.RowTemplate.Height = 15;
+            this.TeamViewFilter.RowTemplate.Height = 19;
             this.TeamViewFilter.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.TeamViewFilter.Size = new System.Drawing.Size(232, 600);
             this.TeamViewFilter.TabIndex = 1;
@@ -2265,7 +2265,7 @@ namespace _009 {
             this.TrackViewFilter.Location = new System.Drawing.Point(8, 36);
             this.TrackViewFilter.Name = "TrackViewFilter";
             this.TrackViewFilter.RowHeadersVisible = false;
-            this.TrackViewFilter.RowTemplate.Height = 15;
+            this.TrackViewFilter.RowTemplate.Height = 19;
             this.TrackViewFilter.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.TrackViewFilter.Size = new System.Drawing.Size(232, 600);
             this.TrackViewFilter.TabIndex = 1;
@@ -2345,7 +2345,7 @@ namespace _009 {
             this.CyclistViewFilter.Location = new System.Drawing.Point(8, 36);
             this.CyclistViewFilter.Name = "CyclistViewFilter";
             this.CyclistViewFilter.RowHeadersVisible = false;
-            this.CyclistViewFilter.RowTemplate.Height = 15;
+            this.CyclistViewFilter.RowTemplate.Height = 19;
             this.CyclistViewFilter.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.CyclistViewFilter.Size = new System.Drawing.Size(232, 600);
             this.CyclistViewFilter.TabIndex = 1;

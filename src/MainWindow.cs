@@ -798,6 +798,11 @@ namespace _009
 
         private void MainTab_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // A grid shown for the first time rebuilds its columns, so its settings are applied again.
+            foreach (DataGridView grid in new DataGridView[] { CyclistViewFilter, TrackViewFilter, TeamViewFilter, RaceViewFilter, RaceEdit_StageList })
+                if (m_DatabaseClient != null && MainTab.SelectedTab.Contains(grid))
+                    InitDataGrid(grid);
+
             if (MainTab.SelectedTab == tabPage2)
             {
                 // Choose team subform
