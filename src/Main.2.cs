@@ -176,9 +176,7 @@ namespace _009
                         // update with new values
                         i_idstage = int.Parse(this.RaceEdit_StageList["IDstage", i_index].Value.ToString());
 
-                        // Each pushed stage is written straight to the database. i_idstage now
-                        // names this pushed stage, and that value is what gets passed to the popup
-                        // at the end.
+                        // Each pushed stage is written straight to the database.
                         m_DatabaseClient.SelectTable("STA_stage").TableSelectRowFromKey(i_idstage);
                         m_DatabaseClient.SelectTable("STA_stage").TableSetValue(d_date.Day.ToString(), "gene_i_day");
                         m_DatabaseClient.SelectTable("STA_stage").TableSetValue(d_date.Month.ToString(), "gene_i_month");
@@ -251,8 +249,6 @@ namespace _009
                         // update with new values
                         i_idstage = int.Parse(this.RaceEdit_StageList["IDstage", i_index].Value.ToString());
 
-                        // i_idstage is reassigned to the pushed stage, so the popup below opens
-                        // the last stage written.
                         m_DatabaseClient.SelectTable("STA_stage").TableSelectRowFromKey(i_idstage);
                         m_DatabaseClient.SelectTable("STA_stage").TableSetValue(d_date.Day.ToString(), "gene_i_day");
                         m_DatabaseClient.SelectTable("STA_stage").TableSetValue(d_date.Month.ToString(), "gene_i_month");
@@ -264,8 +260,8 @@ namespace _009
 
 
 
-            // recall the edition popup
-            CallPopupStageEdition(i_idstage);
+            // recall the edition popup on the moved stage
+            CallPopupStageEdition(int.Parse(this.RaceEdit_StageList["IDstage", i_rowId].Value.ToString()));
         }
 
         /// <summary>

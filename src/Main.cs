@@ -320,12 +320,12 @@ namespace _009
         private void CreateTeamValidate_Click(object sender, EventArgs e)
         {
             // controle nb max d'equipes protour
-            String[] TeamArray = m_DatabaseClient.SelectTable("DYN_team").GetArray_FilterByColumn("fkIDdivision", int.Parse(Const.STA_division_CyaToptour), "gene_sz_name");
+            int[] TeamArray = m_DatabaseClient.SelectTable("DYN_team").GetKeyArray_FilterByColumn("fkIDdivision", int.Parse(Const.STA_division_CyaToptour), "IDteam");
             int NbTotalTeam = TeamArray.Length;
             // Teams already in the top division are counted before anything else is checked. Once
-            // the count reaches Const.MaxProTourTeam, saving is refused for every team, even an
-            // edit or a team that is not ticked as top division.
-            if (NbTotalTeam >= Const.MaxProTourTeam)
+            // the count reaches Const.MaxProTourTeam, only a save that would add a team to that
+            // division is refused.
+            if (NbTotalTeam >= Const.MaxProTourTeam && TeamEdit_ProTour.Checked && Array.IndexOf(TeamArray, int.Parse(TeamEdit_ID.Text)) < 0)
             {
                 Language.MsgBox("TooManyTeamProtour", NbTotalTeam);
                 return;

@@ -225,9 +225,7 @@ namespace _009
             if (bCreateStage)
             {
                 tableStageEditor.TableAddRow();
-                // delStage is still 0 here for a new stage, so the popup opens with the zero ID
-                // rather than the new key.
-                CallPopupStageEdition(delStage);
+                CallPopupStageEdition(tableStageEditor.GetCurrentKey());
             }
         }
         #endregion
@@ -246,11 +244,11 @@ namespace _009
         {
 
             int delteam = int.Parse(TeamEdit_ID.Text);
-            // Counts teams in the top division by name; deleting is refused once that count is at
-            // or under the minimum, even if the team to delete is not in that division.
-            string[] teamArray = m_DatabaseClient.SelectTable("DYN_team").GetArray_FilterByColumn("fkIDdivision", int.Parse(Const.STA_division_CyaToptour), "gene_sz_name");
+            // Counts teams in the top division; deleting one of them is refused once that count is
+            // at or under the minimum.
+            int[] teamArray = m_DatabaseClient.SelectTable("DYN_team").GetKeyArray_FilterByColumn("fkIDdivision", int.Parse(Const.STA_division_CyaToptour), "IDteam");
             int numberTeamProtour = teamArray.Length;
-            if (numberTeamProtour <= Const.MinProTourTeam)
+            if (numberTeamProtour <= Const.MinProTourTeam && Array.IndexOf(teamArray, delteam) >= 0)
             {
                 Language.MsgBox("TooFewTeamProtour", numberTeamProtour);
                 return;
@@ -380,11 +378,11 @@ namespace _009
             int max = TeamViewFilter.RowCount - 1;
             if (TeamViewFilter.CurrentCell != null) i = TeamViewFilter.CurrentCell.RowIndex;
             else i = max / 2;
-            // Same walk as the rider search, on the gene_sz_lastname column of the team grid.
-            int compvalue = text.ToLower().CompareTo(TeamViewFilter["gene_sz_lastname", i].Value.ToString().ToLower());
-            if (compvalue > 0) { while (text.ToLower().CompareTo(TeamViewFilter["gene_sz_lastname", i].Value.ToString().ToLower()) > 0 && i < max) { i++; } }
-            else if (compvalue < 0) { while (text.ToLower().CompareTo(TeamViewFilter["gene_sz_lastname", i].Value.ToString().ToLower()) < 0 && i > 0) { i--; } }
-            TeamViewFilter.FirstDisplayedCell = TeamViewFilter["gene_sz_lastname", i];
+            // Same walk as the rider search, on the team name column the team grid is sorted by.
+            int compvalue = text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i].Value.ToString().ToLower());
+            if (compvalue > 0) { while (text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i].Value.ToString().ToLower()) > 0 && i < max) { i++; } }
+            else if (compvalue < 0) { while (text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i].Value.ToString().ToLower()) < 0 && i > 0) { i--; } }
+            TeamViewFilter.FirstDisplayedCell = TeamViewFilter["gene_sz_name", i];
             int delcyclist = int.Parse(TeamViewFilter["IDteam", i].Value.ToString());
             CallPopupTeamEdition(delcyclist);
         }

@@ -588,7 +588,7 @@ namespace _009
                     StageEdit_GroupTG.Enabled = false;
 
                 // Mountain
-                StageEdit_MountainCoeff.Value = (int)(100 * double.Parse(m_DatabaseClient.GetValueFromKey("STA_stage", "gene_f_mountain", IDstage).ToString()));
+                StageEdit_MountainCoeff.Value = (int)Math.Round(100 * double.Parse(m_DatabaseClient.GetValueFromKey("STA_stage", "gene_f_mountain", IDstage).ToString()));
 
                 // Uphill sprint cannot be edited on mountain relief, but its stored value is still
                 // loaded below.
@@ -596,7 +596,7 @@ namespace _009
                     StageEdit_UpHill.Enabled = false;
                 else
                     StageEdit_UpHill.Enabled = true;
-                StageEdit_UpHill.Value = (int)(100 * double.Parse(m_DatabaseClient.GetValueFromKey("STA_stage", "gene_f_uphillsprint", IDstage).ToString()));
+                StageEdit_UpHill.Value = (int)Math.Round(100 * double.Parse(m_DatabaseClient.GetValueFromKey("STA_stage", "gene_f_uphillsprint", IDstage).ToString()));
 
                 // Climbers
                 StageView_Cobble.Checked = m_DatabaseClient.GetValueFromKey("STA_stage", "gene_b_HasCobble", IDstage).ToString().Equals("1");

@@ -93,6 +93,16 @@ namespace Program.Tests
 			return Boxes(() => { tabs.SelectedTab = Get<TabPage>(form, tab); Application.DoEvents(); view.CurrentCell = view[view.FirstDisplayedScrollingColumnIndex, row]; });
 		}
 
+		/// <summary>Opens a picker with a click on its label, then chooses the row whose column holds the value.</summary>
+		public static void Pick(Main form, string label, string grid, string column, object value)
+		{
+			Assert.Empty(Click(form, label));
+			DataGridView view = Get<DataGridView>(form, grid);
+			Assert.True(view.Visible);
+			view.CurrentCell = view[column, Row(form, grid, column, value)];
+			Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+		}
+
 		/// <summary>The row of a grid whose column holds the value.</summary>
 		public static int Row(Main form, string grid, string column, object value)
 		{
@@ -114,6 +124,9 @@ namespace Program.Tests
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) =>
 			{
+				// A file dialog opened by a click is closed: its file is then chosen with OpenFile.
+				foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => !(f is Main) && f.GetType().Name != "MessageBoxForm").ToList())
+					dialog.Close();
 				foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
 				{
 					texts.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
