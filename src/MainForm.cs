@@ -236,6 +236,8 @@ namespace _009
             int delcyclist = int.Parse(RiderEdit_Id.Text);
             CyanideTable tableCyclistEditor = m_DatabaseClient.SelectTable("DYN_cyclist");
             tableCyclistEditor.TableRemoveRow(delcyclist);
+            // The panel follows the rider the grid now shows.
+            CyclistViewFilter_CurrentCellChanged(sender, e);
         }
         #endregion
 
@@ -263,6 +265,7 @@ namespace _009
             }
             // Delete Row
             m_DatabaseClient.SelectTable("DYN_team").TableRemoveRow(delteam);
+            TeamViewFilter_CurrentCellChanged(sender, e);
 
         }
         #endregion
@@ -281,6 +284,7 @@ namespace _009
             }
             int deltrackrider = int.Parse(TrackEdit_ID.Text);
             m_DatabaseClient.SelectTable("DYN_track_cyclist").TableRemoveRow(deltrackrider);
+            TrackViewFilter_CurrentCellChanged(sender, e);
         }
         #endregion
 
@@ -363,7 +367,9 @@ namespace _009
         {
             // The popup opens only while the riders tab is shown, so changes to the grid's
             // selection made from other tabs do not open the editor.
-            if (MainTab.SelectedTab == tabPage2 && CyclistViewFilter.CurrentCell != null) 
+            // While a row is being removed, the grid moves the current cell onto a cell that has
+            // no value yet; the popup waits for the next change.
+            if (MainTab.SelectedTab == tabPage2 && CyclistViewFilter.CurrentCell != null && CyclistViewFilter.CurrentCell.Value != null) 
             {
                 int delcyclist = int.Parse(CyclistViewFilter["IDcyclist", CyclistViewFilter.CurrentCell.RowIndex].Value.ToString());
                 CallPopupCyclistEdition(delcyclist);
@@ -389,7 +395,7 @@ namespace _009
 
         void TeamViewFilter_CurrentCellChanged(object sender, EventArgs e)
         {
-            if (MainTab.SelectedTab == tabPage3 && TeamViewFilter.CurrentCell != null)
+            if (MainTab.SelectedTab == tabPage3 && TeamViewFilter.CurrentCell != null && TeamViewFilter.CurrentCell.Value != null)
             {
                 int delteam = int.Parse(TeamViewFilter["IDteam", TeamViewFilter.CurrentCell.RowIndex].Value.ToString());
                 CallPopupTeamEdition(delteam);
@@ -421,7 +427,7 @@ namespace _009
 
         void TrackViewFilter_CurrentCellChanged(object sender, EventArgs e)
         {
-            if (MainTab.SelectedTab == tabPage8 && TrackViewFilter.CurrentCell != null)
+            if (MainTab.SelectedTab == tabPage8 && TrackViewFilter.CurrentCell != null && TrackViewFilter.CurrentCell.Value != null)
             {
                 int deltrackcyclist = int.Parse(TrackViewFilter["IDtrack_cyclist", TrackViewFilter.CurrentCell.RowIndex].Value.ToString());
                 CallPopupTrackCyclistEdition(deltrackcyclist);
@@ -448,7 +454,7 @@ namespace _009
 
         void RaceViewFilter_CurrentCellChanged(object sender, EventArgs e)
         {
-            if (MainTab.SelectedTab == tabPage4 && RaceViewFilter.CurrentCell != null)
+            if (MainTab.SelectedTab == tabPage4 && RaceViewFilter.CurrentCell != null && RaceViewFilter.CurrentCell.Value != null)
             {
                 int delrace = int.Parse(RaceViewFilter["IDrace", RaceViewFilter.CurrentCell.RowIndex].Value.ToString());
                 CallPopupRaceEdition(delrace);

@@ -1001,6 +1001,10 @@ namespace _009
 
         private void RaceEdit_StageList_CellClick(object sender, DataGridViewCellEventArgs e)
         {
+            // While a stage row is being removed, the grid enters a cell that has no value yet.
+            if (RaceEdit_StageList.CurrentCell.Value == null)
+                return;
+
             // The markers move to the clicked row's position, found as row index times row height
             // from the grid's top.
             RaceEditScrollStageNumber.Top = RaceEdit_StageList.Top + RaceEdit_StageList.CurrentCell.RowIndex * RaceEdit_StageList.CurrentCell.Size.Height;

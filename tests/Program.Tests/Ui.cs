@@ -82,7 +82,7 @@ namespace Program.Tests
 			MethodInfo on = target.GetType().GetMethods(Any).First(m => m.Name == method && m.GetParameters().Length == 1
 				&& m.GetParameters()[0].ParameterType.IsAssignableFrom(e.GetType()));
 			try { on.Invoke(target, new object[] { e }); }
-			catch (TargetInvocationException ex) { throw ex.InnerException; }
+			catch (TargetInvocationException ex) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw(); }
 		}
 
 		/// <summary>Shows a tab and selects a row of one of its grids.</summary>
