@@ -305,6 +305,7 @@ namespace _009
             }
             // Delete Row
             m_DatabaseClient.SelectTable("STA_race").TableRemoveRow(delrace);
+            RaceViewFilter_CurrentCellChanged(sender, e);
         }
 
         void CreateStageDelete_Click(object sender, EventArgs e)
@@ -327,8 +328,10 @@ namespace _009
             }
             // Delete Row
             m_DatabaseClient.SelectTable("STA_stage").TableRemoveRow(delstage);
-            // When the grid is empty the stage form is reset to a new stage.
+            // When the grid is empty the stage form is reset to a new stage, otherwise it follows
+            // the stage the grid now shows.
             if (RaceEdit_StageList.Rows.Count == 0) CallPopupStageEdition(0);
+            else RaceEdit_StageList_CellClick(sender, null);
         }
         #endregion
 

@@ -120,10 +120,12 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void CreditsShowsItsBox()
+		public void CreditsShowsItsBoxAndQuitClosesTheWindow()
 		{
 			Main form = Ui.Start();
 			Assert.Contains("Database Editor", Assert.Single(Ui.Click(form, "MenuBar_Credits")));
+			Assert.Empty(Ui.Click(form, "MenuBar_file_Quit"));
+			Assert.False(form.Visible);
 		}
 	}
 }
