@@ -95,6 +95,7 @@ namespace Program.Tests
 		public void PickersWriteTheChosenTeamCountryAndPhoto()
 		{
 			Main form = OpenRider(3);
+			Assert.Equal(6, Ui.Get<DataGridView>(form, "ChooseRoadTeam").Rows.Count);
 			Ui.Pick(form, "RiderEdit_Team", "ChooseRoadTeam", "gene_sz_name", "Free riders");
 			Assert.Equal("50", Ui.Get<MaskedTextBox>(form, "RiderEdit_TeamId").Text);
 			Assert.Equal("Free riders", Ui.Get<Label>(form, "RiderEdit_Team").Text);
