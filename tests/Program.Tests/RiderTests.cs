@@ -54,6 +54,11 @@ namespace Program.Tests
 			Main form = OpenRider(1);
 			Ui.Get<TextBox>(form, "SearchTextCyclist").Text = "Ros";
 			Assert.Equal("Rossi", Ui.Get<TextBox>(form, "RiderEdit_Surname").Text);
+
+			// Backward: from Vos, the start of a name before it opens that name, not the row above.
+			Assert.Empty(Ui.Select(form, "tabPage2", "CyclistViewFilter", Ui.Row(form, "CyclistViewFilter", "IDcyclist", 7)));
+			Ui.Get<TextBox>(form, "SearchTextCyclist").Text = "ma";
+			Assert.Equal("Martin", Ui.Get<TextBox>(form, "RiderEdit_Surname").Text);
 		}
 
 		[Fact]
