@@ -348,8 +348,8 @@ namespace _009
             if (CyclistViewFilter.CurrentCell != null) i = CyclistViewFilter.CurrentCell.RowIndex;
             else i = max / 2;
             // A linear walk from the start row, up while the text sorts after the name and down
-            // while it sorts before, stopping at either end; the walk down then steps back onto
-            // the first name that does not sort before the text. It only lands on the match if
+            // while the name above does not sort before the text, stopping at either end: it ends
+            // on the first name that does not sort before the text. It only lands on the match if
             // the grid is sorted by last name ascending.
             int compvalue = text.ToLower().CompareTo(CyclistViewFilter["gene_sz_lastname", i].Value.ToString().ToLower());
             if (compvalue > 0)
@@ -358,8 +358,7 @@ namespace _009
             }
             else if (compvalue < 0)
             {
-                while (text.ToLower().CompareTo(CyclistViewFilter["gene_sz_lastname", i].Value.ToString().ToLower()) < 0 && i > 0) { i--; }
-                if (text.ToLower().CompareTo(CyclistViewFilter["gene_sz_lastname", i].Value.ToString().ToLower()) > 0) i++;
+                while (i > 0 && text.ToLower().CompareTo(CyclistViewFilter["gene_sz_lastname", i - 1].Value.ToString().ToLower()) <= 0) { i--; }
             }
             // The found row is scrolled to the top and opened in the editor; the current cell is
             // not moved.
@@ -392,7 +391,7 @@ namespace _009
             // Same walk as the rider search, on the team name column the team grid is sorted by.
             int compvalue = text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i].Value.ToString().ToLower());
             if (compvalue > 0) { while (text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i].Value.ToString().ToLower()) > 0 && i < max) { i++; } }
-            else if (compvalue < 0) { while (text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i].Value.ToString().ToLower()) < 0 && i > 0) { i--; } if (text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i].Value.ToString().ToLower()) > 0) i++; }
+            else if (compvalue < 0) { while (i > 0 && text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i - 1].Value.ToString().ToLower()) <= 0) { i--; } }
             TeamViewFilter.FirstDisplayedCell = TeamViewFilter["gene_sz_name", i];
             int delcyclist = int.Parse(TeamViewFilter["IDteam", i].Value.ToString());
             CallPopupTeamEdition(delcyclist);
@@ -423,8 +422,7 @@ namespace _009
             }
             else if (compvalue < 0)
             {
-                while (text.ToLower().CompareTo(TrackViewFilter["gene_sz_lastname", i].Value.ToString().ToLower()) < 0 && i > 0) { i--; }
-                if (text.ToLower().CompareTo(TrackViewFilter["gene_sz_lastname", i].Value.ToString().ToLower()) > 0) i++;
+                while (i > 0 && text.ToLower().CompareTo(TrackViewFilter["gene_sz_lastname", i - 1].Value.ToString().ToLower()) <= 0) { i--; }
             }
             TrackViewFilter.FirstDisplayedCell = TrackViewFilter["gene_sz_lastname", i];
             int deltrackcyclist = int.Parse(TrackViewFilter["IDtrack_cyclist", i].Value.ToString());
@@ -452,7 +450,7 @@ namespace _009
             // the match.
             int compvalue = text.ToLower().CompareTo(RaceViewFilter["gene_sz_race_name", i].Value.ToString().ToLower());
             if (compvalue > 0) { while (text.ToLower().CompareTo(RaceViewFilter["gene_sz_race_name", i].Value.ToString().ToLower()) > 0 && i < max) { i++; } }
-            else if (compvalue < 0) { while (text.ToLower().CompareTo(RaceViewFilter["gene_sz_race_name", i].Value.ToString().ToLower()) < 0 && i > 0) { i--; } if (text.ToLower().CompareTo(RaceViewFilter["gene_sz_race_name", i].Value.ToString().ToLower()) > 0) i++; }
+            else if (compvalue < 0) { while (i > 0 && text.ToLower().CompareTo(RaceViewFilter["gene_sz_race_name", i - 1].Value.ToString().ToLower()) <= 0) { i--; } }
             RaceViewFilter.FirstDisplayedCell = RaceViewFilter["gene_sz_race_name", i];
             int delrace = int.Parse(RaceViewFilter["IDrace", i].Value.ToString());
             CallPopupRaceEdition(delrace);

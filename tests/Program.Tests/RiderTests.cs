@@ -13,8 +13,13 @@ namespace Program.Tests
 		static Main OpenRider(int id)
 		{
 			Main form = Ui.StartWithDatabase();
-			Assert.Empty(Ui.Select(form, "tabPage2", "CyclistViewFilter", Ui.Row(form, "CyclistViewFilter", "IDcyclist", id)));
+			ShowRider(form, id);
 			return form;
+		}
+
+		static void ShowRider(Main form, int id)
+		{
+			Assert.Empty(Ui.Select(form, "tabPage2", "CyclistViewFilter", Ui.Row(form, "CyclistViewFilter", "IDcyclist", id)));
 		}
 
 		static DataTable Riders(Main form)
@@ -56,7 +61,7 @@ namespace Program.Tests
 			Assert.Equal("Rossi", Ui.Get<TextBox>(form, "RiderEdit_Surname").Text);
 
 			// Backward: from Vos, the start of a name before it opens that name, not the row above.
-			Assert.Empty(Ui.Select(form, "tabPage2", "CyclistViewFilter", Ui.Row(form, "CyclistViewFilter", "IDcyclist", 7)));
+			ShowRider(form, 7);
 			Ui.Get<TextBox>(form, "SearchTextCyclist").Text = "ma";
 			Assert.Equal("Martin", Ui.Get<TextBox>(form, "RiderEdit_Surname").Text);
 		}
@@ -76,7 +81,7 @@ namespace Program.Tests
 			Assert.Equal("Newman", Riders(form).Rows.Find(9)["gene_sz_lastname"]);
 			Assert.True(Ui.Row(form, "CyclistViewFilter", "IDcyclist", 9) >= 0);
 
-			Assert.Empty(Ui.Select(form, "tabPage2", "CyclistViewFilter", Ui.Row(form, "CyclistViewFilter", "IDcyclist", 9)));
+			ShowRider(form, 9);
 			Assert.Empty(Ui.Click(form, "CreateRiderDelete"));
 			Assert.Null(Riders(form).Rows.Find(9));
 			Assert.NotEqual("9", Ui.Get<MaskedTextBox>(form, "RiderEdit_Id").Text);

@@ -11,8 +11,13 @@ namespace Program.Tests
 		static Main OpenTrackRider(int id)
 		{
 			Main form = Ui.StartWithDatabase();
-			Assert.Empty(Ui.Select(form, "tabPage8", "TrackViewFilter", Ui.Row(form, "TrackViewFilter", "IDtrack_cyclist", id)));
+			ShowTrackRider(form, id);
 			return form;
+		}
+
+		static void ShowTrackRider(Main form, int id)
+		{
+			Assert.Empty(Ui.Select(form, "tabPage8", "TrackViewFilter", Ui.Row(form, "TrackViewFilter", "IDtrack_cyclist", id)));
 		}
 
 		static DataTable TrackRiders(Main form)
@@ -62,7 +67,7 @@ namespace Program.Tests
 			// 6 riders: three can go, then the minimum is kept.
 			foreach (int id in new[] { 6, 2, 3 })
 			{
-				Assert.Empty(Ui.Select(form, "tabPage8", "TrackViewFilter", Ui.Row(form, "TrackViewFilter", "IDtrack_cyclist", id)));
+				ShowTrackRider(form, id);
 				Assert.Empty(Ui.Click(form, "CreateTrackRiderDelete"));
 				Assert.Null(TrackRiders(form).Rows.Find(id));
 				Assert.NotEqual(id.ToString(), Ui.Get<MaskedTextBox>(form, "TrackEdit_ID").Text);
