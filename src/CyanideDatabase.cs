@@ -274,7 +274,9 @@ namespace _009
 							if (splitString[1].Contains("e-00"))
 								exponent = int.Parse(splitString[1][splitString[1].Length-1].ToString());
 							double val=0;
-							double fraction = double.Parse (splitString[1].ToString())/Math.Pow(10, splitString[1].Length);
+							// The fraction is read from its digits alone, before any exponent suffix.
+							string digits = splitString[1].Split('e')[0];
+							double fraction = double.Parse (digits)/Math.Pow(10, digits.Length);
 							// The fraction takes the sign of the integer part, so "-1.5" becomes
 							// -1 + -0.5 = -1.5 rather than -0.5.
 							if (splitString[0][0]=='-')

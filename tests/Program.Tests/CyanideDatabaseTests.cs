@@ -29,7 +29,7 @@ namespace Program.Tests
 		{
 			CyanideTable table = Load().SelectTable("GAM_config");
 			table.TableSelectRowFromKey(1);
-			foreach (var form in new[] { Tuple.Create("12", 12.0), Tuple.Create("12.", 12.0), Tuple.Create(".5", 0.5), Tuple.Create("-0.5", -0.5), Tuple.Create("-1.5", -1.5) })
+			foreach (var form in new[] { Tuple.Create("12", 12.0), Tuple.Create("12.", 12.0), Tuple.Create(".5", 0.5), Tuple.Create("-0.5", -0.5), Tuple.Create("-1.5", -1.5), Tuple.Create("1.5e-005", 1.5e-5) })
 			{
 				table.TableSetValue(form.Item1, "f");
 				Assert.Equal(form.Item2, (double)table.Table.Rows.Find(1)["f"], 10);
