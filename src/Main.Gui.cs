@@ -633,10 +633,10 @@ namespace _009
                 string str_flag = Path.str_PCM_CountryFlag + split_str_language[2] + ".tga";
 
                 // get the flag
-                Bitmap m_flag = TGAReader.Get_Bitmap_From_File(str_flag);
+                Bitmap flag = TGAReader.Get_Bitmap_From_File(str_flag);
 
                 // add the item with the flag, name of the language and action to perform
-                ToolStripMenuItem itemlang = new ToolStripMenuItem(split_str_language[1], m_flag, null, split_str_language[0]);
+                ToolStripMenuItem itemlang = new ToolStripMenuItem(split_str_language[1], flag, null, split_str_language[0]);
 
                 // Add in the main menu
                 this.MenuBar_Language.DropDownItems.Add(itemlang); 

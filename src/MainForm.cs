@@ -13,8 +13,8 @@ namespace _009
             // An ID of zero in the form means a race not yet saved.
             bool bCreateRace = false;
             // int.Parse throws if the ID box holds no number.
-            int delrace = int.Parse(RaceEditID.Text);
-            if (delrace == 0) { bCreateRace = true; }
+            int IDrace = int.Parse(RaceEditID.Text);
+            if (IDrace == 0) { bCreateRace = true; }
             if (!TryRegex(RaceEditName.Text, Const.regex_racestagename))
             {
                 Language.MsgBox("RegexWrongEntry", RaceEditName.Text, Const.expected_racestagename);
@@ -28,8 +28,8 @@ namespace _009
             // The stage count comes from the grid rows, so stages shown there are the ones tied to
             // the race below, in grid order.
             int NumberStage = RaceEdit_StageList.Rows.Count;
-            int typetour_number = m_DatabaseClient.GetKeyFromValue("STA_UCI_class", "gene_sz_UCI_class", RaceEditComboUCIClass.Text);
-            int NumberStageShouldBe = int.Parse(m_DatabaseClient.GetValueFromKey("STA_UCI_class", "gene_b_tour", typetour_number).ToString());
+            int uciclass_number = m_DatabaseClient.GetKeyFromValue("STA_UCI_class", "gene_sz_UCI_class", RaceEditComboUCIClass.Text);
+            int NumberStageShouldBe = int.Parse(m_DatabaseClient.GetValueFromKey("STA_UCI_class", "gene_b_tour", uciclass_number).ToString());
             // A class whose gene_b_tour value is above zero is a stage race and needs at least two
             // stages; a value of zero is a one-day race and allows at most one stage. A race with
             // no stages passes only for a one-day class.
@@ -50,13 +50,13 @@ namespace _009
             }
             else
             {
-                tableRaceEditor.TableSelectRowFromKey(delrace);
+                tableRaceEditor.TableSelectRowFromKey(IDrace);
             }
             // Values
             tableRaceEditor.TableSetValue(RaceEditName.Text, "gene_sz_race_name");
             tableRaceEditor.TableSetValue(RaceEditName.Text, "gene_sz_variant_xml");
             tableRaceEditor.TableSetValue(RaceEditCountryID.Text, "fkIDcountry");
-            tableRaceEditor.TableSetValue(typetour_number.ToString(), "fkIDnewUCI_class");
+            tableRaceEditor.TableSetValue(uciclass_number.ToString(), "fkIDnewUCI_class");
             int NumberFlat = 0, NumberHill = 0, NumberMountain = 0;
             // Stage and relief totals are recomputed from the grid on every save, so they never
             // drift from the stage list.
@@ -123,8 +123,8 @@ namespace _009
         void CreateStageValidate_Click(object sender, EventArgs e)
         {
             bool bCreateStage = false;
-            int delStage = int.Parse(StageEditID.Text);
-            if (delStage == 0) { bCreateStage = true; }
+            int IDstage = int.Parse(StageEditID.Text);
+            if (IDstage == 0) { bCreateStage = true; }
             if (!TryRegex(StageEditName.Text, Const.regex_racestagename))
             {
                 Language.MsgBox("RegexWrongEntry", StageEditName.Text, Const.expected_racestagename);
@@ -160,7 +160,7 @@ namespace _009
             }
             else
             {
-                tableStageEditor.TableSelectRowFromKey(delStage);
+                tableStageEditor.TableSelectRowFromKey(IDstage);
             }
             // Values
             tableStageEditor.TableSetValue(StageEditName.Text, "gene_sz_stage_name");
@@ -288,7 +288,7 @@ namespace _009
         }
         #endregion
 
-        #region Edit_Relief
+        #region Delete_Race_Stage
 
         void CreateRaceDelete_Click(object sender, EventArgs e)
         {
@@ -313,13 +313,13 @@ namespace _009
             int delstage = int.Parse(StageEditID.Text);
             // The stage to renumber from is the grid's current row, which is taken to be the stage
             // named in StageEditID.
-            int stagenumber = RaceEdit_StageList.CurrentCell.RowIndex;
+            int stagerow = RaceEdit_StageList.CurrentCell.RowIndex;
             // update stage_number of the following stages
-            int IDstage = int.Parse(RaceEdit_StageList["IDstage", stagenumber].Value.ToString());
+            int IDstage = int.Parse(RaceEdit_StageList["IDstage", stagerow].Value.ToString());
             // Each following stage takes the number of the one before it, so stages 1..5 with
             // stage 3 removed become 1, 2, 3, 4.
             int currentstagenumber = int.Parse(m_DatabaseClient.GetValueFromKey("STA_stage", "gene_i_stage_number", IDstage).ToString());
-            for (int i = stagenumber + 1; i < RaceEdit_StageList.Rows.Count; i++)
+            for (int i = stagerow + 1; i < RaceEdit_StageList.Rows.Count; i++)
             {
                 IDstage = int.Parse(RaceEdit_StageList["IDstage", i].Value.ToString());
                 m_DatabaseClient.SelectTable("STA_stage").TableSelectRowFromKey(IDstage);
@@ -363,8 +363,8 @@ namespace _009
             // The found row is scrolled to the top and opened in the editor; the current cell is
             // not moved.
             CyclistViewFilter.FirstDisplayedCell = CyclistViewFilter["gene_sz_lastname", i];
-            int delcyclist = int.Parse(CyclistViewFilter["IDcyclist", i].Value.ToString());
-            CallPopupCyclistEdition(delcyclist);
+            int IDcyclist = int.Parse(CyclistViewFilter["IDcyclist", i].Value.ToString());
+            CallPopupCyclistEdition(IDcyclist);
         }
 
         void CyclistViewFilter_CurrentCellChanged(object sender, EventArgs e)
@@ -375,8 +375,8 @@ namespace _009
             // no value yet; the popup waits for the next change.
             if (MainTab.SelectedTab == tabPage2 && CyclistViewFilter.CurrentCell != null && CyclistViewFilter.CurrentCell.Value != null) 
             {
-                int delcyclist = int.Parse(CyclistViewFilter["IDcyclist", CyclistViewFilter.CurrentCell.RowIndex].Value.ToString());
-                CallPopupCyclistEdition(delcyclist);
+                int IDcyclist = int.Parse(CyclistViewFilter["IDcyclist", CyclistViewFilter.CurrentCell.RowIndex].Value.ToString());
+                CallPopupCyclistEdition(IDcyclist);
             }
         }
         
@@ -393,16 +393,16 @@ namespace _009
             if (compvalue > 0) { while (text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i].Value.ToString().ToLower()) > 0 && i < max) { i++; } }
             else if (compvalue < 0) { while (i > 0 && text.ToLower().CompareTo(TeamViewFilter["gene_sz_name", i - 1].Value.ToString().ToLower()) <= 0) { i--; } }
             TeamViewFilter.FirstDisplayedCell = TeamViewFilter["gene_sz_name", i];
-            int delcyclist = int.Parse(TeamViewFilter["IDteam", i].Value.ToString());
-            CallPopupTeamEdition(delcyclist);
+            int IDteam = int.Parse(TeamViewFilter["IDteam", i].Value.ToString());
+            CallPopupTeamEdition(IDteam);
         }
 
         void TeamViewFilter_CurrentCellChanged(object sender, EventArgs e)
         {
             if (MainTab.SelectedTab == tabPage3 && TeamViewFilter.CurrentCell != null && TeamViewFilter.CurrentCell.Value != null)
             {
-                int delteam = int.Parse(TeamViewFilter["IDteam", TeamViewFilter.CurrentCell.RowIndex].Value.ToString());
-                CallPopupTeamEdition(delteam);
+                int IDteam = int.Parse(TeamViewFilter["IDteam", TeamViewFilter.CurrentCell.RowIndex].Value.ToString());
+                CallPopupTeamEdition(IDteam);
             }
         }
 
@@ -425,16 +425,16 @@ namespace _009
                 while (i > 0 && text.ToLower().CompareTo(TrackViewFilter["gene_sz_lastname", i - 1].Value.ToString().ToLower()) <= 0) { i--; }
             }
             TrackViewFilter.FirstDisplayedCell = TrackViewFilter["gene_sz_lastname", i];
-            int deltrackcyclist = int.Parse(TrackViewFilter["IDtrack_cyclist", i].Value.ToString());
-            CallPopupTrackCyclistEdition(deltrackcyclist);
+            int IDtrack_cyclist = int.Parse(TrackViewFilter["IDtrack_cyclist", i].Value.ToString());
+            CallPopupTrackCyclistEdition(IDtrack_cyclist);
         }
 
         void TrackViewFilter_CurrentCellChanged(object sender, EventArgs e)
         {
             if (MainTab.SelectedTab == tabPage8 && TrackViewFilter.CurrentCell != null && TrackViewFilter.CurrentCell.Value != null)
             {
-                int deltrackcyclist = int.Parse(TrackViewFilter["IDtrack_cyclist", TrackViewFilter.CurrentCell.RowIndex].Value.ToString());
-                CallPopupTrackCyclistEdition(deltrackcyclist);
+                int IDtrack_cyclist = int.Parse(TrackViewFilter["IDtrack_cyclist", TrackViewFilter.CurrentCell.RowIndex].Value.ToString());
+                CallPopupTrackCyclistEdition(IDtrack_cyclist);
             }
         }
 
@@ -452,16 +452,16 @@ namespace _009
             if (compvalue > 0) { while (text.ToLower().CompareTo(RaceViewFilter["gene_sz_race_name", i].Value.ToString().ToLower()) > 0 && i < max) { i++; } }
             else if (compvalue < 0) { while (i > 0 && text.ToLower().CompareTo(RaceViewFilter["gene_sz_race_name", i - 1].Value.ToString().ToLower()) <= 0) { i--; } }
             RaceViewFilter.FirstDisplayedCell = RaceViewFilter["gene_sz_race_name", i];
-            int delrace = int.Parse(RaceViewFilter["IDrace", i].Value.ToString());
-            CallPopupRaceEdition(delrace);
+            int IDrace = int.Parse(RaceViewFilter["IDrace", i].Value.ToString());
+            CallPopupRaceEdition(IDrace);
         }
 
         void RaceViewFilter_CurrentCellChanged(object sender, EventArgs e)
         {
             if (MainTab.SelectedTab == tabPage4 && RaceViewFilter.CurrentCell != null && RaceViewFilter.CurrentCell.Value != null)
             {
-                int delrace = int.Parse(RaceViewFilter["IDrace", RaceViewFilter.CurrentCell.RowIndex].Value.ToString());
-                CallPopupRaceEdition(delrace);
+                int IDrace = int.Parse(RaceViewFilter["IDrace", RaceViewFilter.CurrentCell.RowIndex].Value.ToString());
+                CallPopupRaceEdition(IDrace);
             }
         }
         #endregion
