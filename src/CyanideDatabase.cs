@@ -260,12 +260,12 @@ namespace _009
 					if ((splitString.Length==1 && splitString[0]!="")
 					|| (splitString.Length==2 && splitString[1]==""))
 					{
-						LastCreatedRow [colname] = double.Parse (splitString[0].ToString());
+						LastCreatedRow [colname] = double.Parse (splitString[0]);
 					}
 					else if	(splitString.Length==2 && splitString[1]!="")
 					{
-						if (splitString[0].ToString()=="")
-							LastCreatedRow [colname] = double.Parse (splitString[1].ToString())/Math.Pow(10, splitString[1].Length);
+						if (splitString[0]=="")
+							LastCreatedRow [colname] = double.Parse (splitString[1])/Math.Pow(10, splitString[1].Length);
 						else
 						{
 							int exponent = 0;
@@ -281,7 +281,7 @@ namespace _009
 							// -1 + -0.5 = -1.5 rather than -0.5.
 							if (splitString[0][0]=='-')
 								fraction = -fraction;
-							val = double.Parse (splitString[0].ToString()) + fraction;
+							val = double.Parse (splitString[0]) + fraction;
 							val /= Math.Pow(10, exponent);
 							// "-0.5" parses its integer part as 0, which drops the sign; this
 							// restores it.

@@ -60,8 +60,8 @@ namespace _009
 				else
 					Language.MsgBox("XMLtoomanydb", DatabaseNode.Count);
 			XmlNode FirstNode = DatabaseNode.Item(0);
-			int NumOTables = int.Parse(FirstNode.Attributes[Const.db_NumOTables].InnerXml.ToString());
-			int NumTables = int.Parse(FirstNode.Attributes[Const.db_NumTables].InnerXml.ToString());
+			int NumOTables = int.Parse(FirstNode.Attributes[Const.db_NumOTables].InnerXml);
+			int NumTables = int.Parse(FirstNode.Attributes[Const.db_NumTables].InnerXml);
 			CyanideDatabase DB = new CyanideDatabase(NumOTables, NumTables);
 			CyanideTable[] Ctables = new CyanideTable[NumTables];
 			DatabaseNode = FirstNode.ChildNodes;
@@ -183,9 +183,8 @@ namespace _009
 					XmlAttribute Node_NumCols = NewDocument.CreateAttribute(Const.table_NumCols);
 					Node_NumCols.Value=Ctable.GetNumCols().ToString();
 					NodeTable.SetAttributeNode(Node_NumCols);
-					CyanideTable C_OneTable = DB.SelectTable(Node_NameTable.Value);
 					
-					int numrow = C_OneTable.Table.Rows.Count;
+					int numrow = Ctable.Table.Rows.Count;
 					XmlAttribute Node_NumRows = NewDocument.CreateAttribute(Const.table_NumRows);
 					Node_NumRows.Value=numrow.ToString();
 					NodeTable.SetAttributeNode(Node_NumRows);

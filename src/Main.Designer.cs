@@ -382,7 +382,7 @@ namespace _009
 			for (int index = 0; index < _nbequipments; index++)
 			{
 				i = int.Parse(m_DatabaseClient.GetValueFromIndex("STA_equipment_marques", "IDequipment_marques", index).ToString());
-				ikey = int.Parse(m_DatabaseClient.GetKeyFromValue("STA_equipment", "fkIDequipment_marques", i.ToString()).ToString());
+				ikey = m_DatabaseClient.GetKeyFromValue("STA_equipment", "fkIDequipment_marques", i.ToString());
 				tmpstr = m_DatabaseClient.GetValueFromKey("STA_equipment", "gene_sz_nomenclature", ikey).ToString();
 				string path = Path.str_PCM_TGA_equipment_photo + tmpstr + ".tga";
 				m_EquipementPictures[index] = TGAReader.Get_Bitmap_From_File(path);
@@ -438,7 +438,7 @@ namespace _009
 		void MenuBar_file_SaveXML_Click(object sender, EventArgs e)
 		{
 			WaitFrame.Visible = true;
-			string tmpstr = IO_functions.SaveDatabase(m_DatabaseClient, m_Working_Directory, WaitBar, WaitLabel);
+			IO_functions.SaveDatabase(m_DatabaseClient, m_Working_Directory, WaitBar, WaitLabel);
 			WaitFrame.Visible = false;
 
 			// message sauvegarde XML réussie
@@ -468,9 +468,6 @@ namespace _009
 			string tmpstr;
 
 			_databaseFilename = Dialbox_OpenCDB.FileName;
-			// Recuperation directory de travail 
-			tmpstr = Path.ExtractFileNameFromPath(_databaseFilename, false);
-			tmpstr = Path.str_EXPORT_DIRECTORY + tmpstr + "\\export.xml";
 
 			// Import du XML
 			tmpstr = IO_functions.OpenDatabaseFromCDB(_databaseFilename);

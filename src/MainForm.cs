@@ -86,7 +86,7 @@ namespace _009
             tableRaceEditor.TableSetValue(RaceEditClassifXML.Text, "gene_sz_classification_xml");
             string typetour_sz = GetTypeTourFromIndex(NumberStage, RaceEditComboTypeTour.SelectedIndex);
             typetour_sz = m_DatabaseClient.GetKeyFromValue("STA_type_tour", "CONSTANT", typetour_sz).ToString();
-            tableRaceEditor.TableSetValue(typetour_sz.ToString(), "fkIDtype_tour");
+            tableRaceEditor.TableSetValue(typetour_sz, "fkIDtype_tour");
             tableRaceEditor.TableSetValue(RaceView_ForceProtour.Checked.ToString(), "gene_b_ForceProtourInvitation");
             // Defaut value
             tableRaceEditor.TableSetValue(Const.defaultRace_isactive, "game_b_isactive");

@@ -496,7 +496,7 @@ namespace _009
                 StageEdit_WindDir.Value = 0;
 
                 // Distance
-                StageEdit_Distance.Value = (decimal)Const.defaultStage_Distance;
+                StageEdit_Distance.Value = Const.defaultStage_Distance;
 
                 // Timegap
                 StageEdit_GroupTG.Enabled = true;
@@ -862,7 +862,7 @@ namespace _009
         private void RaceEditComboUCIClass_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Init Invitation and TypeTour according to UClass
-            int id = int.Parse(m_DatabaseClient.GetKeyFromValue("STA_UCI_class", "gene_sz_UCI_class", RaceEditComboUCIClass.Text).ToString());
+            int id = m_DatabaseClient.GetKeyFromValue("STA_UCI_class", "gene_sz_UCI_class", RaceEditComboUCIClass.Text);
             // Keep the hidden class ID in step with the shown class name.
             RaceEditfkIDUCIClass.Text = id.ToString();
 
