@@ -195,7 +195,7 @@ namespace _009
                
                 // With more than 14 stages, the ones after this row do not all fit into 1 to 14
                 // October, so the cap can fall in September.
-                if (i_stagecount > 14)
+                if (i_stagecount > Const.MaxStageDay)
                 {
                     i_month = int.Parse(this.RaceEdit_StageList["gene_i_month", i_rowId].Value.ToString());
                     i_day = int.Parse(this.RaceEdit_StageList["gene_i_day", i_rowId].Value.ToString());
@@ -209,17 +209,17 @@ namespace _009
                         if (i_day == 30 - (i_stagecount - (i_rowId + 15)))
                             return;
                     }
-                    else if (i_month == 10)
+                    else if (i_month == Const.MaxStageMonth)
                     {
                         // cannot be the last stage
-                        if (i_day == 14 - (i_stagecount - (i_rowId + 1)))
+                        if (i_day == Const.MaxStageDay - (i_stagecount - (i_rowId + 1)))
                             return;
                     }
                 }
                 else
                 {
                     // Cannot be the last stage of this race
-                    if ((this.RaceEdit_StageList["gene_i_month", i_rowId].Value.ToString().Equals("10") && this.RaceEdit_StageList["gene_i_day", i_rowId].Value.ToString().Equals((14-i_stagecount+i_rowId+1).ToString())))
+                    if ((this.RaceEdit_StageList["gene_i_month", i_rowId].Value.ToString().Equals(Const.MaxStageMonth.ToString()) && this.RaceEdit_StageList["gene_i_day", i_rowId].Value.ToString().Equals((Const.MaxStageDay-i_stagecount+i_rowId+1).ToString())))
                         return;
                 }
 

@@ -172,10 +172,10 @@ namespace _009
             // The year always comes from the database's starting year and never from the picker,
             // so only day and month chosen by the user reach the stored date.
             System.DateTime dateTimeStage = new System.DateTime(m_DatabaseClient.GetStartingYear(), StageEditDate.Value.Month, StageEditDate.Value.Day, 12, 0, 0);
-            // Seconds since 1970-01-01 midnight: a .NET tick is 100 ns, so dividing the tick
-            // difference by 10,000,000 gives whole seconds. Noon is used for the time of day, so 1
-            // January of year Y stores (days since 1970) * 86400 + 43200.
-            long longTimeStage = (dateTimeStage.Ticks - dateTimeRef.Ticks) / 10000000;
+            // Seconds since 1970-01-01 midnight: the tick difference divided by TicksPerSecond
+            // gives whole seconds. Noon is used for the time of day, so 1 January of year Y
+            // stores (days since 1970) * 86400 + 43200.
+            long longTimeStage = (dateTimeStage.Ticks - dateTimeRef.Ticks) / TimeSpan.TicksPerSecond;
             tableStageEditor.TableSetValue(longTimeStage.ToString(), "gene_i_computed_date");
             int stagetype_number = Const.GetStageTypeFromIndex(true, StageEdit_ListStageType.SelectedIndex);
             tableStageEditor.TableSetValue(stagetype_number.ToString(), "fkIDstage_type");
