@@ -108,13 +108,13 @@ namespace _009
 								// The XML is column-major, so a cell is child NumRow of column
 								// node NumCol. The column order must match the order they were
 								// added.
-								XmlNode TestNode = TableNode.ChildNodes[NumCol].ChildNodes[NumRow];
+								XmlNode CellNode = TableNode.ChildNodes[NumCol].ChildNodes[NumRow];
 								// List cells become "(a,b,c)" text; SaveDatabase strips the
 								// brackets and splits on commas again.
 								string newvalue="(";
-								foreach (XmlNode ListCellNode in TestNode.ChildNodes)
+								foreach (XmlNode ListCellNode in CellNode.ChildNodes)
 								{
-									if (ListCellNode!=TestNode.FirstChild)
+									if (ListCellNode!=CellNode.FirstChild)
 										newvalue+=",";
 									newvalue+=ListCellNode.InnerText;
 								}
@@ -123,8 +123,8 @@ namespace _009
 							}
 							else
 							{
-								XmlNode TestNode = TableNode.ChildNodes[NumCol].ChildNodes[NumRow];
-								Ctables[count].TableSetValue(TestNode.InnerText, NumCol);
+								XmlNode CellNode = TableNode.ChildNodes[NumCol].ChildNodes[NumRow];
+								Ctables[count].TableSetValue(CellNode.InnerText, NumCol);
 							}
 						}
 						Ctables[count].TableAddRow();

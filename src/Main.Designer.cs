@@ -378,13 +378,13 @@ namespace _009
 			int bottom = TeamEdit_ComboFrame.Top + 30;
 			int i, ikey;
 
-			string tmpstr;
+			string nomenclature;
 			for (int index = 0; index < _nbequipments; index++)
 			{
 				i = int.Parse(m_DatabaseClient.GetValueFromIndex("STA_equipment_marques", "IDequipment_marques", index).ToString());
 				ikey = m_DatabaseClient.GetKeyFromValue("STA_equipment", "fkIDequipment_marques", i.ToString());
-				tmpstr = m_DatabaseClient.GetValueFromKey("STA_equipment", "gene_sz_nomenclature", ikey).ToString();
-				string path = Path.str_PCM_TGA_equipment_photo + tmpstr + ".tga";
+				nomenclature = m_DatabaseClient.GetValueFromKey("STA_equipment", "gene_sz_nomenclature", ikey).ToString();
+				string path = Path.str_PCM_TGA_equipment_photo + nomenclature + ".tga";
 				m_EquipementPictures[index] = TGAReader.Get_Bitmap_From_File(path);
 			};
 		}
@@ -465,15 +465,15 @@ namespace _009
 		void Dialbox_OpenCDB_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			string _databaseFilename;
-			string tmpstr;
+			string exportFile;
 
 			_databaseFilename = Dialbox_OpenCDB.FileName;
 
 			// Import du XML
-			tmpstr = IO_functions.OpenDatabaseFromCDB(_databaseFilename);
+			exportFile = IO_functions.OpenDatabaseFromCDB(_databaseFilename);
 
 			openXMLToolStripMenuItem.Enabled = true;
-			Dialbox_OpenXML.FileName = tmpstr;
+			Dialbox_OpenXML.FileName = exportFile;
 			Dialbox_OpenXML_FileOk(sender, e);
 		}
 
@@ -544,9 +544,9 @@ namespace _009
 			int count = m_DatabaseClient.SelectTable("STA_UCI_class").GetNumRows();
 			for (int id = 0; id < count; id++)
 			{
-				string tmpidstr = m_DatabaseClient.GetValueFromIndex("STA_UCI_class",
+				string division = m_DatabaseClient.GetValueFromIndex("STA_UCI_class",
                                                                      "fkIDdivision", id).ToString();
-				if (tmpidstr.Equals(Const.STA_division_CyaToptour) || tmpidstr.Equals(Const.STA_division_Professional))
+				if (division.Equals(Const.STA_division_CyaToptour) || division.Equals(Const.STA_division_Professional))
 					RaceEditComboUCIClass.Items.Add(m_DatabaseClient.GetValueFromIndex("STA_UCI_class",
                                                                                        "gene_sz_UCI_class", id).ToString());
 			}
@@ -564,10 +564,10 @@ namespace _009
 		void DialBox_SaveCDB_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			WaitFrame.Visible = true;
-			string tmpPath = IO_functions.SaveDatabase(m_DatabaseClient, m_Working_Directory, WaitBar, WaitLabel);
+			string exportFile = IO_functions.SaveDatabase(m_DatabaseClient, m_Working_Directory, WaitBar, WaitLabel);
 			WaitFrame.Visible = false;
 
-			IO_functions.ExportDatabaseToCdb(tmpPath, DialBox_SaveCDB.FileName);
+			IO_functions.ExportDatabaseToCdb(exportFile, DialBox_SaveCDB.FileName);
 		}
 
 
